@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UpgradeLibrary.Class;
+namespace UpgradeLibrary.Interfaces
+{
+    public interface INetworkDiscovery
+    {
+        List<NetworkPhysicalInterface> GetNetworkInterfaces(bool excludedLoopbackInterface = false);
+    }
+}
