@@ -1,11 +1,12 @@
 using Navegar.Libs.Interfaces;
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Navegar.Plateformes.Net.WPF;
 using UpgradeLibrary.Interfaces;
 using UpgradeLibrary.Class;
 using System.IO;
 using System.Reflection;
+using RoomControllerUpgrade.ViewModel.Steps;
 
 namespace RoomControllerUpgrade.ViewModel
 {
@@ -30,6 +31,8 @@ namespace RoomControllerUpgrade.ViewModel
             // Services are registered before the main view model is created so anything it
             // resolves already exists.
             ServiceLocator.Current.GetInstance<INavigationWpf>().GenerateMainViewModelInstance<MainViewModel>();
+            ServiceLocator.Current.GetInstance<INavigationWpf>()
+                .NavigateTo<SelectedNetworkInterfaceViewModel>(null, new object[0], "InitData", new object[0], true);
         }
 
         private void RegisterAdditionalServices()

@@ -1,7 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using Kopigi.Utils.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Navegar.Libs.Interfaces;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using GongSolutions.Wpf.DragDrop;
 using Kopigi.Utils.Extensions;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Navegar.Libs.Interfaces;
 using RoomControllerUpgrade.Properties;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace RoomControllerUpgrade.ViewModel.Steps
     /// Step for one controller: reboot it into productive mode, or pick a firmware and go to the
     /// update step.
     /// </summary>
-    public class SelectedRoomControllerViewModel : ViewModelBase
+    public class SelectedRoomControllerViewModel : ViewModelBase, IDropTarget
     {
         /// <summary>
         /// Only this profile exposes reference and manufacturing week criteria; any other profile
@@ -391,10 +391,8 @@ namespace RoomControllerUpgrade.ViewModel.Steps
             this.ManufacturingCodes.Clear();
 
             var manufacturingCodesFind = ServiceLocator.Current.GetInstance<IManufacturingCodes>().ManufacturingCodes;
-            // List.Reverse mutates the list owned by the service in place, so every call flips its
-            // order again.
-            manufacturingCodesFind.Reverse();
-            this.ManufacturingCodes.AddRange(manufacturingCodesFind);
+            // Newest code first; Enumerable.Reverse leaves the list owned by the service as it is.
+            this.ManufacturingCodes.AddRange(Enumerable.Reverse(manufacturingCodesFind));
         }
 
         private void FilterFirmwares()
@@ -469,6 +467,23 @@ namespace RoomControllerUpgrade.ViewModel.Steps
                     // among many is enough.
                     return extension != null && extension.Equals(".bin");
                 });
+        }
+
+        public void DragOver(IDropInfo dropInfo)
+        {
+            dropInfo.Effects = this.ContainsAllowFiles(dropInfo) ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        /// <summary>
+        /// Dropped .bin files become the firmwares to choose from, in drag-and-drop mode.
+        /// </summary>
+        public void Drop(IDropInfo dropInfo)
+        {
+            var files = ((DataObject)dropInfo.Data).GetFileDropList().Cast<string>().Where(item => Path.GetExtension(item) == ".bin");
+            this.FirmwaresToChooseForUpdate.Clear();
+            this.FirmwaresToChooseForUpdate.AddRange(files.Select(file => new Firmware { Name = Path.GetFileName(file), Path = file }).ToList());
+            this.DragAndDropMode = true;
+            this.AutomaticallySelectFirmwareIfOnlyOneFirmwareEnableWithCriteria();
         }
 
         private void ShowHelpResetOverlay()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using UpgradeLibrary.Exceptions;
 using UpgradeLibrary.Interfaces;
 namespace UpgradeLibrary.Class
