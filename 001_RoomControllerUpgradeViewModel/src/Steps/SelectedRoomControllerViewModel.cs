@@ -481,7 +481,7 @@ namespace RoomControllerUpgrade.ViewModel.Steps
         {
             var files = ((DataObject)dropInfo.Data).GetFileDropList().Cast<string>().Where(item => Path.GetExtension(item) == ".bin");
             this.FirmwaresToChooseForUpdate.Clear();
-            this.FirmwaresToChooseForUpdate.AddRange(files.Select(file => new Firmware { Name = Path.GetFileName(file), Path = file }).ToList());
+            this.FirmwaresToChooseForUpdate.AddRange(files.Select(file => new Firmware { Name = Path.GetFileName(file), Path = file }));
             this.DragAndDropMode = true;
             this.AutomaticallySelectFirmwareIfOnlyOneFirmwareEnableWithCriteria();
         }
