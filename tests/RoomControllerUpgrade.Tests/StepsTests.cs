@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -50,6 +51,26 @@ namespace RoomControllerUpgrade.Tests
 
             await WaitUntil(() => !step.SearchRoomControllersInProgress);
             Assert.Equal(new[] { "192.168.1.20" }, step.RoomControllers.Select(c => c.IpAddress));
+
+            // A search that fails in the worker ends the progress and keeps the list.
+            step.SearchRoomControllers(new NetworkPhysicalInterface { Name = "down" });
+
+            await WaitUntil(() => !step.SearchRoomControllersInProgress);
+            Assert.Equal(new[] { "192.168.1.20" }, step.RoomControllers.Select(c => c.IpAddress));
+        }
+
+        [Fact]
+        public void ControllerStepClearCriteriaShowsTheReferenceCleared()
+        {
+            var step = new SelectedRoomControllerViewModel(new NetworkPhysicalInterface(), new RoomController { IpAddress = "127.0.0.1" });
+            step.SelectedReference = "R1";
+            var changed = new List<string>();
+            step.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            step.ClearCriteria.Execute(null);
+
+            Assert.Null(step.SelectedReference);
+            Assert.Contains(nameof(step.SelectedReference), changed);
         }
 
         [Fact]

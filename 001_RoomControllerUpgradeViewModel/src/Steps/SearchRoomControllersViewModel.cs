@@ -120,7 +120,7 @@ namespace RoomControllerUpgrade.ViewModel.Steps
         private void SearchBackgroundWorkerRunCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // An empty or failed result leaves the previous list in place rather than clearing it.
-            if(e.Result != null && ((List<RoomController>)e.Result).Any())
+            if(e.Error == null && e.Result != null && ((List<RoomController>)e.Result).Any())
             {
                 RoomControllers.Clear();
                 RoomControllers.AddRange((List<RoomController>)e.Result);

@@ -165,7 +165,8 @@ namespace RoomControllerUpgrade.ViewModel.Steps
             set
             {
                 this._selectedReference = value;
-                
+                RaisePropertyChanged(() => this.SelectedReference);
+
                 // A new reference invalidates the week filter, so the week and the firmware list
                 // are cleared.
                 this.ClearSelectedWeekDate();

@@ -11,8 +11,10 @@ namespace UpgradeLibrary.Class
             var commandLine = new CommandLine();
             // Arguments are joined with single spaces; Aggregate throws on an empty array, so at
             // least one is required.
-            var outputArp = commandLine.Execute("arp", arpArguments.Aggregate((i, j) => i + " " + j).Trim());
-            return ExtractDataResult(outputArp);
+            using (var outputArp = commandLine.Execute("arp", arpArguments.Aggregate((i, j) => i + " " + j).Trim()))
+            {
+                return ExtractDataResult(outputArp);
+            }
         }
 
         private static List<string> ExtractDataResult(StreamReader outputArp)

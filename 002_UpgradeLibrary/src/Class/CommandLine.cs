@@ -24,9 +24,12 @@ namespace UpgradeLibrary.Class
                     Arguments = arguments
                 };
 
-                var process = Process.Start(procStartInfo);
-                // The caller reads the redirected output; the process is not waited on here.
-                return process.StandardOutput;
+                using (var process = Process.Start(procStartInfo))
+                {
+                    // The caller reads the redirected output, which outlives the disposed process
+                    // object; the process is not waited on here.
+                    return process.StandardOutput;
+                }
             }
 
             return null;

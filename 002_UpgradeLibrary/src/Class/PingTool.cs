@@ -15,6 +15,7 @@ namespace UpgradeLibrary.Class
             pingSender.PingCompleted += (obj, sender) =>
             {
                 tcs.SetResult(sender.Reply);
+                pingSender.Dispose();
             };
 
             // The second argument is the user token, not a timeout, so Ping's default timeout

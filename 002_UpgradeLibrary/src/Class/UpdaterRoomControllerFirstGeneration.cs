@@ -67,7 +67,7 @@ namespace UpgradeLibrary.Class
 
                     if (_httpMessageHandler != null)
                     {
-                        httpClient = new HttpClient(_httpMessageHandler);
+                        httpClient = new HttpClient(_httpMessageHandler, false);
                     }
                     else
                     {
@@ -78,20 +78,22 @@ namespace UpgradeLibrary.Class
                         httpClient = new HttpClient(httpProgressHandler);
                     }
 
-                    
-                    var content = PrepareContentForSendRequest(pathFileToSend);
-                    // No explicit timeout here, so HttpClient's default of 100 seconds bounds the
-                    // upload.
-                    var response = await httpClient.PostAsync(GetUrlClient() + "/" + UploadRequest, content);
-                    if (httpProgressHandler != null)
+                    // Disposing the content closes the firmware file; disposing the client leaves an
+                    // injected handler open for the next request. No explicit timeout here, so
+                    // HttpClient's default of 100 seconds bounds the upload.
+                    using (httpClient)
+                    using (var content = PrepareContentForSendRequest(pathFileToSend))
+                    using (var response = await httpClient.PostAsync(GetUrlClient() + "/" + UploadRequest, content))
                     {
-                        // Detaching leaves the local progress handler holding no reference to this
-                        // instance.
-                        httpProgressHandler.HttpSendProgress -= HttpProgressHandlerOnHttpSendProgress;
-                    }
-                   
+                        if (httpProgressHandler != null)
+                        {
+                            // Detaching leaves the local progress handler holding no reference to this
+                            // instance.
+                            httpProgressHandler.HttpSendProgress -= HttpProgressHandlerOnHttpSendProgress;
+                        }
 
-                    return response.IsSuccessStatusCode;
+                        return response.IsSuccessStatusCode;
+                    }
                 }
                 // Not an HttpRequestException, so it escapes the catch below unchanged.
                 throw new NoFirmwareToSendException();
@@ -142,15 +144,18 @@ namespace UpgradeLibrary.Class
             if (!string.IsNullOrEmpty(_roomControllerIp))
             {
                 // The default path wraps the socket handler in the retry handler.
-                var httpClient = _httpMessageHandler == null
+                using (var httpClient = _httpMessageHandler == null
                     ? new HttpClient(new RetryEnterInBootloadModeHandler { InnerHandler = new HttpClientHandler() })
-                    : new HttpClient(_httpMessageHandler);
-                
-                // One hour, so a slow device answer is not cut off at HttpClient's 100-second
-                // default.
-                httpClient.Timeout = new System.TimeSpan(1, 0, 0);
-                var response = await httpClient.GetAsync(GetUrlClient() + "/" + request);
-                return response.IsSuccessStatusCode;
+                    : new HttpClient(_httpMessageHandler, false))
+                {
+                    // One hour, so a slow device answer is not cut off at HttpClient's 100-second
+                    // default.
+                    httpClient.Timeout = new System.TimeSpan(1, 0, 0);
+                    using (var response = await httpClient.GetAsync(GetUrlClient() + "/" + request))
+                    {
+                        return response.IsSuccessStatusCode;
+                    }
+                }
             }
             throw new NoIpAddressUpdaterException();
         }
