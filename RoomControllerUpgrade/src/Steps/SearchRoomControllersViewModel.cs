@@ -103,18 +103,17 @@ namespace RoomControllerUpgrade.ViewModel.Steps
             this.SearchRoomControllersInProgress = true;
             // The scan runs on a worker thread so the UI stays responsive; completion is raised
             // back on the UI thread, where the collection may be touched.
-            var caller = new BackgroundWorker();
-            caller.DoWork += SearchBackgroundWorkerWork;
-            caller.RunWorkerCompleted += SearchBackgroundWorkerRunCompleted;
-            caller.RunWorkerAsync(_physicalInterfaceSelected); 
+            var worker = new BackgroundWorker();
+            worker.DoWork += SearchBackgroundWorkerWork;
+            worker.RunWorkerCompleted += SearchBackgroundWorkerRunCompleted;
+            worker.RunWorkerAsync(_physicalInterfaceSelected); 
         }
 
         private void SearchBackgroundWorkerWork(object sender, DoWorkEventArgs e)
         {
             var roomControllerDiscovery = new RoomControllerDiscovery(_pingTool, _arpTool);
-            var roomControllersFind = roomControllerDiscovery
+            e.Result = roomControllerDiscovery
                 .Search(((NetworkPhysicalInterface)e.Argument).IpAddress.ToString());
-            e.Result = roomControllersFind;
         }
 
         private void SearchBackgroundWorkerRunCompleted(object sender, RunWorkerCompletedEventArgs e)

@@ -382,18 +382,15 @@ namespace RoomControllerUpgrade.ViewModel.Steps
         {
             this.References.Clear();
 
-            var referencesFind = ServiceLocator.Current.GetInstance<IFirmwareService>().GetReferences();
-
-            this.References.AddRange(referencesFind);
+            this.References.AddRange(ServiceLocator.Current.GetInstance<IFirmwareService>().GetReferences());
         }
 
         private void LoadWeekManufacturingDate()
         {
             this.ManufacturingCodes.Clear();
 
-            var manufacturingCodesFind = ServiceLocator.Current.GetInstance<IManufacturingCodes>().ManufacturingCodes;
             // Newest code first; Enumerable.Reverse leaves the list owned by the service as it is.
-            this.ManufacturingCodes.AddRange(Enumerable.Reverse(manufacturingCodesFind));
+            this.ManufacturingCodes.AddRange(Enumerable.Reverse(ServiceLocator.Current.GetInstance<IManufacturingCodes>().ManufacturingCodes));
         }
 
         private void FilterFirmwares()
@@ -457,8 +454,7 @@ namespace RoomControllerUpgrade.ViewModel.Steps
 
         private bool ContainsAllowFiles(IDropInfo dropInfo)
         {
-            var files = (DataObject)dropInfo.Data;
-            return files
+            return ((DataObject)dropInfo.Data)
                 .GetFileDropList()
                 .Cast<string>()
                 .Any(item =>

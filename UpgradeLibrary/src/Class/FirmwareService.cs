@@ -107,11 +107,11 @@ namespace UpgradeLibrary.Class
 
         private void InitFirmwares()
         {
-            foreach (var jsonSize in _jsonDataOfFirmwareDefinition)
+            foreach (var jsonData in _jsonDataOfFirmwareDefinition)
             {
                 // VersionConverter reads Version from a string such as "1.2.3"; malformed JSON
                 // throws out of the constructor.
-                var firmware = JsonConvert.DeserializeObject<Firmware>(jsonSize, new VersionConverter());
+                var firmware = JsonConvert.DeserializeObject<Firmware>(jsonData, new VersionConverter());
                 // DeserializeObject returns null for the JSON literal null; such entries are
                 // skipped.
                 if (firmware != null)

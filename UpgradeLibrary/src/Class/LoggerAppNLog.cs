@@ -8,26 +8,22 @@ namespace UpgradeLibrary.Class
         {
             // GetCurrentClassLogger names the logger after this class, so all messages share one
             // logger name.
-            var logger = LogManager.GetCurrentClassLogger();
-            logger.Trace(message);
+            LogManager.GetCurrentClassLogger().Trace(message);
         }
 
         public void LogDebug(string message)
         {
-            var logger = LogManager.GetCurrentClassLogger();
-            logger.Debug(message);
+            LogManager.GetCurrentClassLogger().Debug(message);
         }
 
         public void LogInfo(string message)
         {
-            var logger = LogManager.GetCurrentClassLogger();
-            logger.Info(message);
+            LogManager.GetCurrentClassLogger().Info(message);
         }
 
         public void LogError(string message)
         {
-            var logger = LogManager.GetCurrentClassLogger();
-            logger.Error(message);
+            LogManager.GetCurrentClassLogger().Error(message);
         }
 
         public void Close()

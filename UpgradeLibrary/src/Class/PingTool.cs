@@ -12,9 +12,9 @@ namespace UpgradeLibrary.Class
             // pending request.
             var pingSender = new Ping();
             
-            pingSender.PingCompleted += (obj, sender) =>
+            pingSender.PingCompleted += (sender, e) =>
             {
-                tcs.SetResult(sender.Reply);
+                tcs.SetResult(e.Reply);
                 pingSender.Dispose();
             };
 

@@ -8,7 +8,7 @@ using UpgradeLibrary.Exceptions;
 namespace UpgradeLibrary.Class
 {
     /// <summary>
-    /// Retries a request after 500 ms when the socket reports error 10060, up to MaxRetry times.
+    /// Retries a request after 500 ms when the socket reports TimedOut, up to MaxRetry times.
     /// </summary>
     public class RetryEnterInBootloadModeHandler : DelegatingHandler
     {
@@ -26,8 +26,7 @@ namespace UpgradeLibrary.Class
             {
                 try
                 {
-                    var res = await base.SendAsync(request, cancellationToken);
-                    return res;
+                    return await base.SendAsync(request, cancellationToken);
                 }
                 catch (Exception ex)
                 {
@@ -37,14 +36,14 @@ namespace UpgradeLibrary.Class
                     {
                         if (ex.InnerException is SocketException socketException)
                         {
-                            if (socketException.ErrorCode == 10060) //Timeout
+                            if (socketException.SocketErrorCode == SocketError.TimedOut)
                             {
                                 await RetrySend(cancellationToken, ex);
                                 continue;
                             }
                             else
                             {
-                                // Error code 995 becomes TimeOutUpdaterException, any other socket
+                                // OperationAborted becomes TimeOutUpdaterException, any other socket
                                 // code GeneralUpdaterException.
                                 ThrowExceptionWhenRetryIsNotAllow(socketException, ex);
                             }
@@ -59,7 +58,7 @@ namespace UpgradeLibrary.Class
 
         private static void ThrowExceptionWhenRetryIsNotAllow(SocketException socketException, Exception ex)
         {
-            if (socketException.ErrorCode == 995)
+            if (socketException.SocketErrorCode == SocketError.OperationAborted)
             {
                 throw new TimeOutUpdaterException("EnterInBootLoadMode");
             }

@@ -72,16 +72,15 @@ namespace UpgradeLibrary.Class
                 tasks.Add(_pingTool.Execute(GetIpToPingForNetwork(physicalInterfaceIpAddress, i)));
             }
 
-            var ts = tasks.ToArray();
             // Blocks until every ping finishes; a faulted ping task makes WaitAll throw
             // AggregateException.
-            Task.WaitAll(ts);
+            Task.WaitAll(tasks.ToArray());
         }
 
         private string GetIpToPingForNetwork(string physicalInterfaceIpAddress, int indexIp)
         {
             var sb = new StringBuilder();
-            var ipSplited = physicalInterfaceIpAddress.ToString().Split('.');
+            var ipSplited = physicalInterfaceIpAddress.Split('.');
             for (var i = 0; i < ipSplited.Length - 1; i++)
             {
                 sb.Append(i == 2 ? Get254MaskOnThirdIndexOfIpAddressIfIpStartWith169254(ipSplited) : ipSplited[i]);
